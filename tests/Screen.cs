@@ -60,6 +60,37 @@ namespace Ixlelin.Tests
         }
 
         /// <summary>
+        /// A posted event on the supplier in the form, with extra request values as name, value, ...
+        /// </summary>
+        public static string Post(string liveBlock, string eventArgs, string eventStatus, string viewStatus, string code, string name, params string[] more)
+        {
+            string[] values = { "ZZLiveBlock", liveBlock, "IsPostBack", "1", "ZZEventArgs", eventArgs, "ZZEventStatus", eventStatus,
+                "ZZVIEW_STATUS_CODE", viewStatus, "Txt_VENTPTM_VENTP_CODE", code, "Txt_VENTPTM_VENTP_NAME01", name };
+            string[] all = new string[values.Length + more.Length];
+            values.CopyTo(all, 0);
+            more.CopyTo(all, values.Length);
+            return Open(all);
+        }
+
+        public static string Scalar(string sql)
+        {
+            using (SqliteConnection connection = new SqliteConnection("Data Source=|DataDirectory|/ixlelin.db"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    return Convert.ToString(command.ExecuteScalar());
+                }
+            }
+        }
+
+        public static string Code(string page)
+        {
+            return Field(page, "Txt_VENTPTM_VENTP_CODE");
+        }
+
+        /// <summary>
         /// The value that the page writes into the input named name.
         /// </summary>
         public static string Field(string page, string name)

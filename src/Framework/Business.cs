@@ -89,11 +89,7 @@ namespace Ixlelin.Framework.Business
 
         public void AccessCondition(Condition condition)
         {
-            for (int i = 1; i <= 6; i++)
-            {
-                string code = ACCESS_AUTH["SECURITY_CODE" + i];
-                if (code != "") condition.Equals("ZSECURITY_CODE" + i, code);
-            }
+            foreach (KeyValuePair<string, string> code in SecurityCodes()) condition.Equals(code.Key, code.Value);
         }
 
         public void UpdateCondition(Condition condition)
@@ -104,6 +100,17 @@ namespace Ixlelin.Framework.Business
         public void DeleteCondition(Condition condition)
         {
             AccessCondition(condition);
+        }
+
+        // The row's security columns (ZSECURITY_CODEn) and the codes the user holds for them.
+        internal Dictionary<string, string> SecurityCodes()
+        {
+            Dictionary<string, string> codes = new Dictionary<string, string>();
+            for (int i = 1; i <= 6; i++)
+            {
+                if (ACCESS_AUTH["SECURITY_CODE" + i] != "") codes["ZSECURITY_CODE" + i] = ACCESS_AUTH["SECURITY_CODE" + i];
+            }
+            return codes;
         }
     }
 
@@ -147,8 +154,8 @@ namespace Ixlelin.Framework.Business
     }
 
     /// <summary>
-    /// A list statement of ZZSQL. A user without the ACCESS right on UID_CODE gets an empty
-    /// statement, which reads no rows.
+    /// A list statement of ZZSQL, restricted to the rows the user's security codes allow. A user
+    /// without the ACCESS right on UID_CODE gets an empty statement, which reads no rows.
     /// </summary>
     public class ZZSQLStatement : BLogic
     {
@@ -158,15 +165,21 @@ namespace Ixlelin.Framework.Business
 
         public void Process(string usqlCode)
         {
-            ZZDocsPermission docsPermission = new ZZDocsPermission();
-            docsPermission.Trans = Trans;
             oZZQLite = new ZZQLite();
             oZZQLite.Trans = Trans;
             oZZQLite.Restrict = Restrict;
-            if (docsPermission.AccessRight(UID_CODE, XLiveManagement.getInstance()[ZZLiveBlock]["LOGON_ID"], "ACCESS") == false) return;
+            ZZDocsPermission docsPermission = new ZZDocsPermission();
+            docsPermission.Trans = Trans;
+            ZZDataPermission dataPermission = new ZZDataPermission();
+            dataPermission.Trans = Trans;
+            dataPermission.ZZLOGON_ID = XLiveManagement.getInstance()[ZZLiveBlock]["LOGON_ID"];
+            if (docsPermission.AccessRight(UID_CODE, dataPermission.ZZLOGON_ID, "ACCESS") == false) return;
             foreach (VContexts row in ZZGeneral.XRows(Trans, "SELECT * FROM ZZSQL WHERE USQL_CODE = @p0", usqlCode))
             {
                 oZZQLite.Declare(row["SQL_COLUMNS"], row["SQL_FROM"], row["SQL_ORDER"]);
+                dataPermission.TABLE_NAME = row["SQL_FROM"];
+                dataPermission.DataAccessRight();
+                foreach (KeyValuePair<string, string> code in dataPermission.SecurityCodes()) oZZQLite.Where(row["SQL_FROM"] + "." + code.Key, " = ", code.Value);
             }
         }
     }
@@ -211,10 +224,20 @@ namespace Ixlelin.Framework.Business
             {
                 AttributeMapping column = AttributeMappings.Find(am => name != "" && (am.TableName + "." + am.ColumnName == name || am.ColumnName == name));
                 if (column == null) continue;
-                terms.Add(column.TableName + "." + column.ColumnName + " LIKE @q" + _Values.Count);
-                _Values.Add(text + "%");
+                terms.Add(Term(column.TableName + "." + column.ColumnName, " LIKE ", text + "%"));
             }
             if (terms.Count > 0) _Where.Add("(" + string.Join(" OR ", terms) + ")");
+        }
+
+        internal void Where(string column, string op, string value)
+        {
+            _Where.Add(Term(column, op, value));
+        }
+
+        private string Term(string column, string op, string value)
+        {
+            _Values.Add(value);
+            return column + op + "@q" + (_Values.Count - 1);
         }
 
         public void Make()

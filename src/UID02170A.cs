@@ -71,7 +71,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "VENTP_CODE";
                     //傳遞狀態值
                     _UID02170AV.ZZPanels["UID02170A", "lookup"] = _UID02170AV.ZZLookup;
-                    _UID02170AV.ZZPanels["UID02170A", "column"] = _UID02170AV.ZZLookup;
+                    _UID02170AV.ZZPanels["UID02170A", "column"] = _UID02170AV.ZZWebOption;
                 }
 
             }

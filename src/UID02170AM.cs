@@ -274,8 +274,8 @@ namespace Ixlelin.UserPanel
 
 					// The appended ";" makes the last split element always an empty string, so a
 					// single name with no separator still yields its column plus one empty entry.
-					// Empty entries pass this filter; only non-empty names that are not public
-					// properties of VENTPTMEntity (case-insensitive) are skipped.
+					// Empty entries pass this filter; only non-empty names that, without their table
+					// prefix, are not public properties of VENTPTMEntity (case-insensitive) are skipped.
 					for(int i=0; i<ArrayColumnName.Length; i++) {
 						String tmpColumn = ArrayColumnName[i];
 						if( tmpColumn != "" && IsEntityColumn(tmpColumn) == false ){
@@ -571,8 +571,9 @@ namespace Ixlelin.UserPanel
 
 		private static bool IsEntityColumn( string columnName )
 		{
-			// Matching ignores case, so "ventp_code" is accepted as a lookup column.
-			return typeof(VENTPTMEntity).GetProperty( columnName,
+			// Matching ignores case and the table prefix, so "ventp_code" and "VENTPTM.VENTP_CODE" are
+			// accepted as lookup columns.
+			return typeof(VENTPTMEntity).GetProperty( columnName.Substring( columnName.LastIndexOf('.') + 1 ),
 				BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase ) != null;
 		}
 

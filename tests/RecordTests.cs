@@ -44,7 +44,7 @@ namespace Ixlelin.Tests
             Assert.Equal("VIEW", Field(page, "ZZVIEW_STATUS_CODE"));
             Assert.Contains("<span id=\"Txt_VENTPTM_UZADD_USER\">ADMIN</span>", page);
             Assert.Equal("Delta Cargo/ADMIN/HQ/" + DateTime.Now.ToString("yyyy-MM-dd"),
-                Scalar("SELECT VENTP_NAME01 || '/' || ZADD_USER || '/' || ZSECURITY_CODE1 || '/' || substr(ZADD_DATE, 1, 10) FROM VENTPTM WHERE VENTP_CODE = 'D04'"));
+                Sql("SELECT VENTP_NAME01 || '/' || ZADD_USER || '/' || ZSECURITY_CODE1 || '/' || substr(ZADD_DATE, 1, 10) FROM VENTPTM WHERE VENTP_CODE = 'D04'"));
         }
 
         [Fact]
@@ -57,7 +57,7 @@ namespace Ixlelin.Tests
 
             Assert.Contains("Data already exists", Post("DEMO", "SAVE", "VIEW", "ADDNEW", "A01", "Again"));
             Assert.Contains("You have no right to add", Post("GUEST", "SAVE", "VIEW", "ADDNEW", "D04", "Delta"));
-            Assert.Equal("3", Scalar("SELECT COUNT(*) FROM VENTPTM"));
+            Assert.Equal("3", Sql("SELECT COUNT(*) FROM VENTPTM"));
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace Ixlelin.Tests
             page = Post("DEMO", "SAVE", "VIEW", "UPDATE", "B02", "Blue Line Logistics");
             Assert.Contains("<span id=\"Txt_VENTPTM_UZCHG_USER\">ADMIN</span>", page);
             Assert.Equal("Blue Line Logistics/ADMIN/" + DateTime.Now.ToString("yyyy-MM-dd"),
-                Scalar("SELECT VENTP_NAME01 || '/' || ZCHG_USER || '/' || substr(ZCHG_DATE, 1, 10) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
+                Sql("SELECT VENTP_NAME01 || '/' || ZCHG_USER || '/' || substr(ZCHG_DATE, 1, 10) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
 
             Assert.Contains("The data to change does not exist", Post("DEMO", "SAVE", "VIEW", "UPDATE", "X99", "Nobody"));
             Assert.Contains("You have no right to change", Post("GUEST", "SAVE", "VIEW", "UPDATE", "B02", "Guest"));
@@ -80,11 +80,11 @@ namespace Ixlelin.Tests
         public void DeleteRemovesTheSupplierAndShowsTheNext()
         {
             Assert.Contains("You have no right to delete", Post("GUEST", "DELETE", "VIEW", "", "B02", "Blue Line Transport"));
-            Assert.Equal("1", Scalar("SELECT COUNT(*) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
+            Assert.Equal("1", Sql("SELECT COUNT(*) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
 
             string page = Post("DEMO", "DELETE", "VIEW", "", "B02", "Blue Line Transport");
             Assert.Equal("C03", Code(page));
-            Assert.Equal("0", Scalar("SELECT COUNT(*) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
+            Assert.Equal("0", Sql("SELECT COUNT(*) FROM VENTPTM WHERE VENTP_CODE = 'B02'"));
         }
 
         [Fact]
@@ -110,7 +110,7 @@ namespace Ixlelin.Tests
             Assert.DoesNotContain("Branch Only", Open("ZZLiveBlock", "DEMO", "lnk_VENTPTM_VENTP_CODE", "Z09"));
             Assert.Equal("C03", Code(Post("DEMO", "RETRIEVE;LAST", "VIEW", "", "A01", "")));
             Assert.Contains("The data to change does not exist", Post("DEMO", "SAVE", "VIEW", "UPDATE", "Z09", "Changed"));
-            Assert.Equal("Branch Only", Scalar("SELECT VENTP_NAME01 FROM VENTPTM WHERE VENTP_CODE = 'Z09'"));
+            Assert.Equal("Branch Only", Sql("SELECT VENTP_NAME01 FROM VENTPTM WHERE VENTP_CODE = 'Z09'"));
         }
     }
 }

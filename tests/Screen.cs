@@ -30,9 +30,9 @@ namespace Ixlelin.Tests
         }
 
         /// <summary>
-        /// Runs statements on the test database.
+        /// Runs statements on the test database; the first value they read, as text.
         /// </summary>
-        public static void Sql(string sql)
+        public static string Sql(string sql)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=|DataDirectory|/ixlelin.db"))
             {
@@ -40,7 +40,7 @@ namespace Ixlelin.Tests
                 using (SqliteCommand command = connection.CreateCommand())
                 {
                     command.CommandText = sql;
-                    command.ExecuteNonQuery();
+                    return Convert.ToString(command.ExecuteScalar());
                 }
             }
         }
@@ -70,19 +70,6 @@ namespace Ixlelin.Tests
             values.CopyTo(all, 0);
             more.CopyTo(all, values.Length);
             return Open(all);
-        }
-
-        public static string Scalar(string sql)
-        {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=|DataDirectory|/ixlelin.db"))
-            {
-                connection.Open();
-                using (SqliteCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = sql;
-                    return Convert.ToString(command.ExecuteScalar());
-                }
-            }
         }
 
         public static string Code(string page)

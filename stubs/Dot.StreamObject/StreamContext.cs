@@ -74,7 +74,8 @@ namespace Dot.StreamObject
             using (SqliteCommand command = Command("SELECT * FROM " + Table(entity.GetType()) + " WHERE " + Keys(entity, values), values))
             using (IDataReader reader = command.ExecuteReader())
             {
-                entity.Verified = reader.Read() && Fill(entity, reader);
+                entity.Verified = reader.Read();
+                if (entity.Verified) Fill(entity, reader);
             }
             Done();
         }
@@ -155,7 +156,8 @@ namespace Dot.StreamObject
                 while (reader.Read())
                 {
                     EntityObject entity = (EntityObject)Activator.CreateInstance(criteria.EntityType);
-                    entity.Verified = Fill(entity, reader);
+                    Fill(entity, reader);
+                    entity.Verified = true;
                     entities.Add(entity);
                 }
             }
@@ -163,14 +165,13 @@ namespace Dot.StreamObject
             return entities;
         }
 
-        private static bool Fill(EntityObject entity, IDataRecord record)
+        private static void Fill(EntityObject entity, IDataRecord record)
         {
             foreach (KeyValuePair<PropertyInfo, AttributeMapping> column in AttributeMapping.Columns(entity.GetType()))
             {
                 object value = record[column.Value.ColumnName];
                 if (value != DBNull.Value) column.Key.SetValue(entity, Convert.ChangeType(value, column.Key.PropertyType, CultureInfo.InvariantCulture), null);
             }
-            return true;
         }
 
         // "key = @pN AND ..." for the entity's key columns, their values appended to values.

@@ -87,20 +87,22 @@ namespace Dot.StreamObject
         {
             List<object> values = new List<object>();
             List<string> columns = new List<string>();
+            List<string> names = new List<string>();
+            List<string> sets = new List<string>();
             foreach (KeyValuePair<PropertyInfo, AttributeMapping> column in AttributeMapping.Columns(entity.GetType()))
             {
                 columns.Add(column.Value.ColumnName);
+                names.Add("@p" + values.Count);
+                sets.Add(column.Value.ColumnName + " = @p" + values.Count);
                 values.Add(column.Key.GetValue(entity, null));
             }
             string sql;
             if (entity.Verified)
             {
-                List<string> sets = columns.ConvertAll(column => column + " = @p" + columns.IndexOf(column));
                 sql = "UPDATE " + Table(entity.GetType()) + " SET " + string.Join(", ", sets) + " WHERE " + Keys(entity, values);
             }
             else
             {
-                List<string> names = columns.ConvertAll(column => "@p" + columns.IndexOf(column));
                 sql = "INSERT INTO " + Table(entity.GetType()) + " (" + string.Join(", ", columns) + ") VALUES (" + string.Join(", ", names) + ")";
             }
             Execute(sql, values);

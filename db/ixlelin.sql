@@ -85,4 +85,5 @@ INSERT INTO ZZCAPTION VALUES
   ('UID02170A', 'NotAccessRight', 'You have no right to open this screen'),
   ('UID02170A', 'NotAddnewRight', 'You have no right to add'),
   ('UID02170A', 'NotUpdateRight', 'You have no right to change'),
-  ('UID02170A', 'NotDeleteRight', 'You have no right to delete');
+  ('UID02170A', 'NotDeleteRight', 'You have no right to delete'),
+  ('UID02170A', 'SystemError', 'The request could not be completed');

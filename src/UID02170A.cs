@@ -268,6 +268,7 @@ namespace Ixlelin.UserPanel
 
             catch (Exception ex)
             {
+                _UID02170AV.Exceptions.Add(new LogisticException("UID02170A", "SystemError", ""));
                 ZZTrace.Error(ZFILE_NAME, ex);
                 try
                 {

@@ -138,8 +138,8 @@ namespace Ixlelin.UserPanel
 				objSQL.UID_CODE		= "UID02170A";
 
 				objSQL.ZZLiveBlock	= this.ZZLiveBlock;
-				// The SQL is restricted to one row more than the requested Top, while the reader
-				// below is capped at 10 rows.
+				// The SQL, and the reader below, are restricted to one row more than the requested
+				// Top.
 				objSQL.Restrict = objEventArgs.Top + 1;
 				objSQL.Process("QID02170A");
 
@@ -151,7 +151,7 @@ namespace Ixlelin.UserPanel
 
 			QueryRows objCmd = new QueryRows(Trans);
 			objCmd.CommandText = objZZQLite.SQLStatement;
-			objCmd.Top = 10;
+			objCmd.Top = objSQL.Restrict;
 			objCmd.Open();
 
 			Wxf oWxf = new Wxf();

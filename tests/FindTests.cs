@@ -94,6 +94,12 @@ namespace Ixlelin.Tests
             Assert.Single(rows.Rows);
             Assert.Equal("B02", rows.Rows[0]["VENTP_CODE"]);
             Assert.Equal(ZZGeneral.Base64Encoder("VENTP_CODE=B02"), rows.Rows[0]["PK_DATA"]);
+
+            // More rows than ten: the statement's one row beyond Top is read too.
+            for (int i = 10; i < 30; i++) Sql("INSERT INTO VENTPTM (VENTP_CODE, VENTP_NAME01, ZSECURITY_CODE1) VALUES ('M" + i + "', 'More " + i + "', 'HQ')");
+            args.Top = 15;
+            args.Data["V1"] = "More";
+            Assert.Equal(16, model.Search(args, new UID02170AE()).Wxf.Rows.Count);
         }
     }
 }
